@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// One named clip of AudioStore.store.
+/// </summary>
+[System.Serializable]
+public class AudioPack {
+	public string name;
+	public AudioClip clip;
+}
