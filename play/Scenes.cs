@@ -75,7 +75,9 @@ public static class Scenes {
 		balls.ball_4 = ball[3];
 		GameObject anim = Obj("AnimSet2", null, -1, 7);
 		anim.AddComponent<Renderer>();
-		anim.AddComponent<AnimSet2>().animTexs = new List<Texture2D> { Art("title_0", 256, 64), Art("title_1", 256, 64) };
+		AnimSet2 titles = anim.AddComponent<AnimSet2>();
+		titles.animTexs = new List<Texture2D> { Art("title_0", 256, 64), Art("title_1", 256, 64) };
+		titles.spd = 0.5f;
 
 		GUIScale scale = Obj("GUIScale", null, 0, 0).AddComponent<GUIScale>();
 		scale.baseResolution = new Vector2(480, 800);
@@ -83,7 +85,7 @@ public static class Scenes {
 		scale.guiTexs = new[] { logo.AddComponent<GUITexture>() };
 		scale.guiTexs[0].pixelInset = new Rect(-100, 300, 200, 100);
 		scale.guiTxts = new[] { logo.AddComponent<GUIText>() };
-		scale.guiTxts[0].pixelOffset = new Vector2(0, 350);
+		scale.guiTxts[0].pixelOffset = new Vector2(0, 200);
 		scale.guiTxts[0].fontSize = 24;
 		scale.pTexs = new[] { Art("badge", 101, 60) };
 
@@ -122,7 +124,7 @@ public static class Scenes {
 		SpriteC sprite = match.sparksPrefab.AddComponent<SpriteC>();
 		sprite.numOfTotalFrames = 4;
 		sprite.playMode = SpritePlayMode.Loop;
-		sprite.aniationPlayTime = 0.4f;
+		sprite.aniationPlayTime = 0.2f;
 		match.sparksPrefab.AddComponent<AutoDestroy>().lifeTime = 0.8f;
 		match.wallPrefab = Prefab("wall", "lastWall");
 		match.brickLayer = 1 << Bricks;
