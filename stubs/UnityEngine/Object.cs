@@ -18,8 +18,10 @@ namespace UnityEngine {
 		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+		// The earliest of several delays wins.
 		public static void Destroy(Object obj, float t) {
-			if(obj) Engine.doomed[obj] = t;
+			float earlier;
+			if(obj && !(Engine.doomed.TryGetValue(obj, out earlier) && earlier <= t)) Engine.doomed[obj] = t;
 		}
 		internal virtual void Kill() { destroyed = true; }
 
