@@ -222,14 +222,12 @@ namespace UnityEngine {
 		}
 	}
 
-	public class YieldInstruction {}
-
-	public class WaitForSeconds : YieldInstruction {
+	public class WaitForSeconds {
 		internal float left;
 		public WaitForSeconds(float seconds) { left = seconds; }
 	}
 
-	public class Coroutine : YieldInstruction {
+	public class Coroutine {
 		IEnumerator routine;
 		object wait;
 		int frame;
