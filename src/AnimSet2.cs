@@ -7,11 +7,6 @@ public class AnimSet2 : MonoBehaviour
 	public List<Texture2D> animTexs;
 	public float spd = 25.0f;
 	
-	void Start() 
-	{
-		StartCoroutine(Animate());
-	}
-	
 	void OnEnable()
 	{
 		StartCoroutine(Animate());

@@ -33,20 +33,19 @@ public class AudioStore : MonoBehaviour
 	}
     public void playSound(string name)      
     {
-		// Only this overload honours the sound-off setting.
 		if(!GameSetting.bSoundOff) 			audio.PlayOneShot(getAudioClip(name));
     }
     public void playSound(string name, int vol)
     {
-		audio.PlayOneShot(getAudioClip(name),vol);
+		if(!GameSetting.bSoundOff) 			audio.PlayOneShot(getAudioClip(name),vol);
     }
     public void playSound(AudioSource audSource, string name)
     {
-        audSource.PlayOneShot(getAudioClip(name));
+        if(!GameSetting.bSoundOff) 			audSource.PlayOneShot(getAudioClip(name));
     }
     public void playSound(AudioSource audSource, string name, int vol)
     {
-        audSource.PlayOneShot(getAudioClip(name),vol);
+        if(!GameSetting.bSoundOff) 			audSource.PlayOneShot(getAudioClip(name),vol);
     }
 	
 	/// <summary>

@@ -145,10 +145,10 @@ public class BrickMatch : MonoBehaviour {
 		}
 		Debug.Log(hitItem.name+":"+GetConnected(hitItem).Count);
 		hitState = levelState[GetRow(hitItem)][GetCol(hitItem)];
-		// Same-value bricks in the same column are parented to hitItem, so the whole run is lifted
-		// as one stack. GetComponentsInChildren then includes hitItem itself.
+		// The unbroken run of same-value bricks above hitItem in its column is parented to hitItem,
+		// so the whole run is lifted as one stack. GetComponentsInChildren then includes hitItem itself.
 		foreach (Transform t in GetConnected(hitItem)){
-			if(t != hitItem && GetRow(hitItem) == GetRow(t)){
+			if(t != hitItem && GetRow(hitItem) == GetRow(t) && System.Array.FindLastIndex(levelState[GetRow(t)], GetCol(hitItem), v => v != hitState) < GetCol(t)){
 				t.parent = hitItem;
 			}	
 		}
@@ -242,6 +242,7 @@ public class BrickMatch : MonoBehaviour {
 			
 		itemTable = null;
 		levelState = null;
+		hitItems.Clear();
 		objTimer.animation.Stop();
 		
 		score = 0;
@@ -296,7 +297,7 @@ public class BrickMatch : MonoBehaviour {
 		// This is integer division, so it centres the board at 2 units per column. For lvlW 10, px
 		// is -10.
 		float px = -lvlW*2/2;
-		float py = 3f;
+		float py = 2f;
 		
 		for(int j=0; j < lvlH; j++){
 			for(int i=0; i < lvlW; i++){
@@ -490,12 +491,12 @@ public class BrickMatch : MonoBehaviour {
 	
 	IEnumerator RemoveConnected(Transform brick){
 		canTouch = false;
-		combo++;
 		List<Transform> brickGroup = GetConnected(brick);
 		
 		// Only groups of 4 or more clear. combo rises with each cascade step, so each brick scores
 		// 100 times combo.
 		if(brickGroup.Count > 3){
+			combo++;
 			AudioStore.Play("crash");
 			foreach (Transform tr in brickGroup){
 				Instantiate(sparksPrefab, tr.position, tr.rotation);
@@ -537,7 +538,7 @@ public class BrickMatch : MonoBehaviour {
 			
 			int lastCol = -1;
 			float px = -lvlW*2/2;
-			float py = 3f;
+			float py = 2f;
 			// lastCol is the lowest height, counted from the top, that holds any brick, or -1 when
 			// the board is empty.
 			for(int j=lvlH-1; j >= 0; j--){

@@ -87,8 +87,6 @@ public class SpriteC : MonoBehaviour {
         break;
     }
 
-    // Once mode returns here, so currentFrame does not advance.
-    if(playMode == SpritePlayMode.Once) return;
     currentFrame += playDir;
     switch (playMode) {
       case SpritePlayMode.Once :

@@ -49,7 +49,8 @@ public class BrickTests : Harness {
 	[Fact]
 	public void PointerLightsAWallAndLiftsTheLowestRunThenDropsIt() {
 		Begin(4, 3);
-		Board(0, 2, 3, 0, 3, 3);
+		// Column 0's 3 at height 0 joins the run only through column 1, so it stays.
+		Board(0, 0, 3, 0, 2, 3, 0, 3, 3, 1, 0, 3, 1, 1, 3, 1, 2, 3);
 		Play("move " + Column(2));
 		Assert.True(Find("wall_col_2").renderer.enabled);
 		Assert.Equal(-6f, match.character.position.x);
@@ -57,10 +58,10 @@ public class BrickTests : Harness {
 		Assert.False(Find("wall_col_2").renderer.enabled);
 		Assert.Contains("sound: down", Play("click " + Column(0)));
 		Assert.Equal(2, match.hitItems.Count);
-		Assert.Equal(0, match.levelState[0][2] + match.levelState[0][3]);
+		Assert.Equal(new[] { 3, 2, 0, 0 }, match.levelState[0].Take(4));
 		Play("move " + Column(1));
 		Assert.Contains("sound: up", Play("click " + Column(1)));
-		Assert.Equal(new[] { 2, 1, 2, 1, 3, 3, 0 }, match.levelState[1].Take(7));
+		Assert.Equal(new[] { 3, 3, 3, 1, 3, 3, 0 }, match.levelState[1].Take(7));
 		Assert.Equal(40, Bricks());
 	}
 
@@ -170,6 +171,18 @@ public class BrickTests : Harness {
 		Assert.Contains("gameover", Play("send timer SendMsg AddRow"));
 		Assert.Contains("interstitial load asked", Play("send retryMenu rety"));
 		Assert.True(Find("btn_start").activeSelf);
+	}
+
+	[Fact]
+	public void AStackHeldAtGameOverIsNotCarriedIntoTheNextStage() {
+		Begin(4, 3);
+		Play("move " + Column(0), "click " + Column(0));
+		Assert.NotEmpty(match.hitItems);
+		match.itemTable[5][14] = match.itemTable[5][3];
+		match.levelState[5][14] = match.levelState[5][3];
+		Assert.Contains("gameover", Play("send timer SendMsg AddRow"));
+		Play("send BrickMatch StartMatch", "wait 4");
+		Assert.Empty(match.hitItems);
 	}
 
 	// Column 0's lowest 3 joins three more 3s around column 1's bottom.

@@ -13,6 +13,6 @@ public class SoundTests : Harness {
 		AudioStore.Play("crash");
 		Assert.DoesNotContain("sound", Logged());
 		AudioStore.Play("crash", 1);
-		Assert.Contains("sound: crash", Logged());
+		Assert.DoesNotContain("sound", Logged());
 	}
 }

@@ -79,7 +79,8 @@ public class VisualTests : Harness {
 	}
 
 	[Fact]
-	public void SparksStepThroughTheirFramesInLoopAndPingpong() {
+	public void SparksStepThroughTheirFramesInOnceLoopAndPingpong() {
+		Assert.Equal(new List<float> { 0, 1, 2, 3, 0, 0 }, Frames(SpritePlayMode.Once, 6));
 		Assert.Equal(new List<float> { 0, 1, 2, 3, 0, 1 }, Frames(SpritePlayMode.Loop, 6));
 		Assert.Equal(new List<float> { 0, 1, 2, 3, 3, 2, 1, 0, 0 }, Frames(SpritePlayMode.Pingpong, 9));
 	}
