@@ -50,7 +50,7 @@ public class GUIManager : MonoBehaviour
 	
 	public bool isTouched(){
 		for(int i=0; i < Input.touches.Length; i++){
-			ray = Camera.main.ScreenPointToRay((Vector3)Input.touches[i].position);
+			ray = Camera.main.ScreenPointToRay(Input.touches[i].position);
 			
 			if(Physics.Raycast (ray, out hit, Mathf.Infinity , hitLayer)){
 				return true;
@@ -63,7 +63,7 @@ public class GUIManager : MonoBehaviour
 	public void SetRay(){
 		for(int i=0; i < Input.touches.Length; i++){
 			if(Input.touches[i].phase == TouchPhase.Began){
-				ray = Camera.main.ScreenPointToRay((Vector3)Input.touches[i].position);	
+				ray = Camera.main.ScreenPointToRay(Input.touches[i].position);	
 				if(Physics.Raycast (ray, out hit, Mathf.Infinity , hitLayer)){
 					break;
 				}

@@ -38,7 +38,7 @@ public class MenuManager : MonoBehaviour {
 				// The raycast returns only the nearest collider on hitLayer, so a button behind
 				// another one cannot be hit.
 				SetRay();
-				if(Physics.Raycast(ray, out hit, Mathf.Infinity, (int)hitLayer)) {
+				if(Physics.Raycast(ray, out hit, Mathf.Infinity, hitLayer)) {
 					if(hit.collider == buttons[i].collider) {
 						touchedButton = buttons[i];
 						ButtonAction(buttons[i].name);				
@@ -47,7 +47,7 @@ public class MenuManager : MonoBehaviour {
 			}
 			else {
 				SetRay();
-				if(Physics.Raycast(ray, out hit, Mathf.Infinity, (int)hitLayer)) {
+				if(Physics.Raycast(ray, out hit, Mathf.Infinity, hitLayer)) {
 					if(hit.collider == buttons[i].collider) {
 						touchedButton = buttons[i];
 						ButtonAction(buttons[i].name);				
@@ -65,7 +65,7 @@ public class MenuManager : MonoBehaviour {
 					continue;	
 				}
 				SetRay();
-				if(Physics.Raycast(ray, out hit, Mathf.Infinity, (int)hitLayer)) {
+				if(Physics.Raycast(ray, out hit, Mathf.Infinity, hitLayer)) {
 					if(hit.collider == keys[i].collider) {
 						touchedButton = keys[i];
 						KeyAction(keys[i].name);				
@@ -73,7 +73,7 @@ public class MenuManager : MonoBehaviour {
 				}					
 			} else {
 				SetRay();
-				if(Physics.Raycast(ray, out hit, Mathf.Infinity, (int)hitLayer)) {
+				if(Physics.Raycast(ray, out hit, Mathf.Infinity, hitLayer)) {
 					if(hit.collider == keys[i].collider) {
 						touchedButton = keys[i];
 						KeyAction(keys[i].name);				
@@ -86,7 +86,7 @@ public class MenuManager : MonoBehaviour {
 	public bool isTouched() {
 		for(int i=0;i<Input.touches.Length;++i) {
 			ray = Camera.main.ScreenPointToRay(Input.touches[i].position);
-			if(Physics.Raycast(ray, out hit, Mathf.Infinity, (int)hitLayer))
+			if(Physics.Raycast(ray, out hit, Mathf.Infinity, hitLayer))
 				return true;
 		}
 		return false;
@@ -98,7 +98,7 @@ public class MenuManager : MonoBehaviour {
 			// hits hitLayer; with no input, ray keeps its previous value.
 			if(Input.touches[i].phase != TouchPhase.Began) continue;
 			ray = Camera.main.ScreenPointToRay(Input.touches[i].position);
-			if(Physics.Raycast(ray, out hit, Mathf.Infinity, (int)hitLayer)){
+			if(Physics.Raycast(ray, out hit, Mathf.Infinity, hitLayer)){
 				break;
 			}
 		}
