@@ -74,14 +74,13 @@ public class BrickMatch : MonoBehaviour {
 			// Wall colliders are named with the column as the third '_'-separated field; a name
 			// without it throws here.
 			int col = int.Parse(colWall.name.Split(new char[]{'_'})[2]);
-			// Reject a column that the held stack cannot reach from the current column r2, either
-			// because the target or a column in between has too little free space.
-			if(!CanGo(r2, col)){
+			// Reject a column that the held stack cannot reach from the current column curCol,
+			// either because the target or a column in between has too little free space.
+			if(!CanGo(curCol, col)){
 				colWall = null;
 				// Grid layout: levelState and itemTable are indexed [column][height], height 0 at
-				// the top of the board, growing downward. GetRow returns the first (column) index
-				// and GetCol the second (height), so "row" and "col" in this file mean column and
-				// height.
+				// the top of the board, growing downward. GetColumn returns the first index and
+				// GetHeight the second.
 				return;
 			}
 			foreach(GameObject wall in GameObject.FindGameObjectsWithTag("wall")){
@@ -89,7 +88,7 @@ public class BrickMatch : MonoBehaviour {
 			}
 			colWall.renderer.enabled = true;
 			character.position = new Vector3(colWall.transform.position.x, -11.8f, 0.5f);
-			r2 = col;
+			curCol = col;
 			if(Input.GetMouseButtonDown(0)){				
 		
 				if(!hitItem){
@@ -122,7 +121,7 @@ public class BrickMatch : MonoBehaviour {
 		}
 	}
 	
-	private int r2;
+	private int curCol;
 	
 	public void PrintState () {
 		string str = string.Empty;
@@ -139,25 +138,25 @@ public class BrickMatch : MonoBehaviour {
 		AudioStore.Play("down");
 		// A brick can only be lifted if the cell below it is empty, so it is the lowest brick in
 		// its column. At height 31 this index would be 32 and throw.
-		if(levelState[GetRow(hitItem)][GetCol(hitItem)+1] != 0){
+		if(levelState[GetColumn(hitItem)][GetHeight(hitItem)+1] != 0){
 			hitItem = null;
 			return;
 		}
 		Debug.Log(hitItem.name+":"+GetConnected(hitItem).Count);
-		hitState = levelState[GetRow(hitItem)][GetCol(hitItem)];
+		hitState = levelState[GetColumn(hitItem)][GetHeight(hitItem)];
 		// The unbroken run of same-value bricks above hitItem in its column is parented to hitItem,
 		// so the whole run is lifted as one stack. GetComponentsInChildren then includes hitItem itself.
 		foreach (Transform t in GetConnected(hitItem)){
-			if(t != hitItem && GetRow(hitItem) == GetRow(t) && System.Array.FindLastIndex(levelState[GetRow(t)], GetCol(hitItem), v => v != hitState) < GetCol(t)){
+			if(t != hitItem && GetColumn(hitItem) == GetColumn(t) && System.Array.FindLastIndex(levelState[GetColumn(t)], GetHeight(hitItem), v => v != hitState) < GetHeight(t)){
 				t.parent = hitItem;
 			}	
 		}
 		hitItems.Clear();
 		foreach (Transform t in hitItem.GetComponentsInChildren<Transform>()){
-			// The lifted cells are cleared before the stack is placed, so CanGo and GetRowSpace
+			// The lifted cells are cleared before the stack is placed, so CanGo and GetColumnSpace
 			// see the hand as empty space.
-			levelState[GetRow(t)][GetCol(t)] = 0;
-			itemTable[GetRow(t)][GetCol(t)] = null;
+			levelState[GetColumn(t)][GetHeight(t)] = 0;
+			itemTable[GetColumn(t)][GetHeight(t)] = null;
 			hitItems.Add(t);
 		}
 	}
@@ -168,31 +167,31 @@ public class BrickMatch : MonoBehaviour {
 		hitItem.DetachChildren();
 		hitItem = null;
 		int col = int.Parse(colWall.name.Split(new char[]{'_'})[2]);
-		int stet = 0;
-		// stet becomes the first empty height, counted from the top. If the column is full it
-		// stays 0 and the stack would overwrite height 0.
+		int firstEmpty = 0;
+		// firstEmpty becomes the first empty height, counted from the top. If the column is full
+		// it stays 0 and the stack would overwrite height 0.
 		for(int i=0; i < lvlH; i++){
 			if(levelState[col][i] == 0){
-				stet = i;
+				firstEmpty = i;
 				break;
 			}
 		}
 		
 		// Stack order follows hitItems, with hitItems[0] (the grabbed brick) at the first empty
 		// height.
-		for(int i=stet; i < stet + hitItems.Count; i++){
+		for(int i=firstEmpty; i < firstEmpty + hitItems.Count; i++){
 			levelState[col][i] = hitState;
-			itemTable[col][i] = hitItems[i-stet];
+			itemTable[col][i] = hitItems[i-firstEmpty];
 		}
 		movedBricks.Clear();
 		movedBricks.Add(hitItems[0]);
-		// FixTable recomputes names and positions from the table; GetRow/GetCol below find bricks
+		// FixTable recomputes names and positions from the table; GetColumn/GetHeight below find bricks
 		// by table position, so it must run first.
 		FixTable();
 		combo = 0;
 		// Value 10 is a bomb; dropping it clears the whole column, bomb included, scoring 100 per
 		// brick.
-		if(levelState[GetRow(hitItems[0])][GetCol(hitItems[0])] == 10){
+		if(levelState[GetColumn(hitItems[0])][GetHeight(hitItems[0])] == 10){
 			AudioStore.Play("bomb");
 			
 			List<Transform> brickGroup = new List<Transform>();
@@ -205,8 +204,8 @@ public class BrickMatch : MonoBehaviour {
 			}
 			foreach (Transform tr in brickGroup){
 				Instantiate(sparksPrefab, tr.position, tr.rotation);
-				levelState[GetRow(tr)][GetCol(tr)] = 0;
-				itemTable[GetRow(tr)][GetCol(tr)] = null;
+				levelState[GetColumn(tr)][GetHeight(tr)] = 0;
+				itemTable[GetColumn(tr)][GetHeight(tr)] = null;
 				Destroy(tr.gameObject);
 				ShowUp_Score(100 * combo);
 			}
@@ -222,7 +221,7 @@ public class BrickMatch : MonoBehaviour {
 		// hitState is reset to -1 so that no value from this move carries over.
 		hitState = -1;
 		hitItems.Clear();
-		Debug.Log("drag up on "+col+"::"+stet);
+		Debug.Log("drag up on "+col+"::"+firstEmpty);
 		FixTable();
 		PrintState();
 	}
@@ -345,15 +344,15 @@ public class BrickMatch : MonoBehaviour {
 	public bool CanGo(int from, int to){
 		int val;
 		val = to;
-		if(GetRowSpace(val) < 3)
+		if(GetColumnSpace(val) < 3)
 			return false;
-		if(GetRowSpace(val) < hitItems.Count + 1)
+		if(GetColumnSpace(val) < hitItems.Count + 1)
 			return false;
 		val = from;
 		do{
-			if(GetRowSpace(val) < 3)
+			if(GetColumnSpace(val) < 3)
 				return false;
-			if(GetRowSpace(val) < hitItems.Count + 1)
+			if(GetColumnSpace(val) < hitItems.Count + 1)
 				return false;
 			if(val < to)
 				val++;
@@ -364,12 +363,12 @@ public class BrickMatch : MonoBehaviour {
 		return true;
 	}
 	
-	public int GetRowSpace(int r){
+	public int GetColumnSpace(int col){
 		int cnt = 0;
 		// This counts empty cells upward from height 15 until the first brick, which is the free
-		// space at the bottom of column r.
+		// space at the bottom of column col.
 		for(int i=15; i >= 0; i--){
-			if(levelState[r][i] == 0)
+			if(levelState[col][i] == 0)
 				cnt++;
 			else break;
 		}
@@ -396,7 +395,7 @@ public class BrickMatch : MonoBehaviour {
 		int col = int.Parse(colWall.name.Split(new char[] { '_' })[2]);
 		
 
-		if(!CanGo(r2, col)){
+		if(!CanGo(curCol, col)){
 			colWall = null;
 			return;
 		}
@@ -442,7 +441,7 @@ public class BrickMatch : MonoBehaviour {
 					itemTable[i][j-1].position += Vector3.down;
 					// The game is lost when a brick would pass height 14, or when the player's
 					// column no longer has room for the held stack.
-					if(j > 14 || (i == r2 && !CanGo(r2, r2))){
+					if(j > 14 || (i == curCol && !CanGo(curCol, curCol))){
 						ClearStage();
 						enabled = false;
 						retryMenu.SetActive(true);
@@ -500,8 +499,8 @@ public class BrickMatch : MonoBehaviour {
 			AudioStore.Play("crash");
 			foreach (Transform tr in brickGroup){
 				Instantiate(sparksPrefab, tr.position, tr.rotation);
-				levelState[GetRow(tr)][GetCol(tr)] = 0;
-				itemTable[GetRow(tr)][GetCol(tr)] = null;
+				levelState[GetColumn(tr)][GetHeight(tr)] = 0;
+				itemTable[GetColumn(tr)][GetHeight(tr)] = null;
 				Destroy(tr.gameObject);
 				ShowUp_Score(100 * combo);
 			}
@@ -536,33 +535,33 @@ public class BrickMatch : MonoBehaviour {
 				Application.LoadLevel("EndGame");
 			}
 			
-			int lastCol = -1;
+			int lastHeight = -1;
 			float px = -lvlW*2/2;
 			float py = 2f;
-			// lastCol is the lowest height, counted from the top, that holds any brick, or -1 when
-			// the board is empty.
+			// lastHeight is the lowest height, counted from the top, that holds any brick, or -1
+			// when the board is empty.
 			for(int j=lvlH-1; j >= 0; j--){
 				for(int i=0; i < lvlW; i++){
 					if(levelState[i][j] != 0){
-						lastCol = j;
+						lastHeight = j;
 						break;
 					}
 				}
-				if(lastCol >= 0){
+				if(lastHeight >= 0){
 					break;
 				}
 			}
 			
-			Debug.Log("lastcol : " + lastCol);
+			Debug.Log("lastcol : " + lastHeight);
 			
 			AudioStore.Play("levelclear");
 			yield return null;
 			
 			GameObject go;
 			
-			// One wall block fills each empty height from 15 up to lastCol, with a 500-point bonus
-			// for each.
-			for(int j=15; j > lastCol; j--){
+			// One wall block fills each empty height from 15 up to lastHeight, with a 500-point
+			// bonus for each.
+			for(int j=15; j > lastHeight; j--){
 				AudioStore.Play("levelblock");	
 				go = Instantiate(wallPrefab, new Vector3(-1, py-j, 0), Quaternion.identity) as GameObject;
 				ShowUp_Score(500);
@@ -607,11 +606,11 @@ public class BrickMatch : MonoBehaviour {
 			nextPos.Clear();
 		
 			for(int i=0; i < moveItems.Count; i++){
-				int r = GetRow(moveItems[i]);
-				int c = GetCol(moveItems[i]);
+				int col = GetColumn(moveItems[i]);
+				int height = GetHeight(moveItems[i]);
 				// Subtracting Vector3.down moves the brick up one world unit, which matches a
-				// higher grid height sitting lower on screen: here it moves toward height c-1.
-				Vector3 nPos = itemTable[r][c].position - Vector3.down; 
+				// higher grid height sitting lower on screen: here it moves to height-1.
+				Vector3 nPos = itemTable[col][height].position - Vector3.down; 
 				nextPos.Add(nPos);
 			}
 			
@@ -619,35 +618,35 @@ public class BrickMatch : MonoBehaviour {
 			
 			while( t > 0){
 				for(int i=0; i < moveItems.Count; i++){
-					int r = GetRow(moveItems[i]);
-					int c = GetCol(moveItems[i]);
+					int col = GetColumn(moveItems[i]);
+					int height = GetHeight(moveItems[i]);
 					// This Lerp runs for about 0.2 s and is then snapped to the target, so the
 					// result does not depend on frame rate.
-					itemTable[r][c].position = Vector3.Lerp(itemTable[r][c].position,nextPos[i], Time.deltaTime*5);
+					itemTable[col][height].position = Vector3.Lerp(itemTable[col][height].position,nextPos[i], Time.deltaTime*5);
 				}
 				t -= Time.deltaTime;	
 				yield return null;
 			}
 			
 			for(int i=0; i < moveItems.Count; i++){
-				int r = GetRow(moveItems[i]);
-				int c = GetCol(moveItems[i]);
-				itemTable[r][c].position = nextPos[i];
+				int col = GetColumn(moveItems[i]);
+				int height = GetHeight(moveItems[i]);
+				itemTable[col][height].position = nextPos[i];
 				if(!movedBricks.Contains(moveItems[i]))
 					movedBricks.Add(moveItems[i]);
 			}
 			
 			foreach(Transform item in moveItems){
-				int r = GetRow(item);
-				int c = GetCol(item);
+				int col = GetColumn(item);
+				int height = GetHeight(item);
 				
 				// Each brick in moveItems moves up one height into an empty cell. The loop repeats
 				// until no gaps remain above bricks.
-				levelState[r][c-1] = levelState[r][c];
-				levelState[r][c] = 0;
+				levelState[col][height-1] = levelState[col][height];
+				levelState[col][height] = 0;
 				
-				itemTable[r][c-1] = itemTable[r][c];
-				itemTable[r][c] = null;
+				itemTable[col][height-1] = itemTable[col][height];
+				itemTable[col][height] = null;
 				
 			}
 			yield return null;
@@ -682,8 +681,8 @@ public class BrickMatch : MonoBehaviour {
 		List<Transform> currConnects = new List<Transform>();
 		connects.Clear();
 		currConnects.Clear();
-		int row = GetRow(itemFrom);
-		int col = GetCol(itemFrom);
+		int col = GetColumn(itemFrom);
+		int height = GetHeight(itemFrom);
 		int cnt = 0;
 		
 		connects.Add(itemFrom);
@@ -692,19 +691,19 @@ public class BrickMatch : MonoBehaviour {
 			currConnects.Clear();
 			AddLists(currConnects, connects);
 			foreach(Transform tr in currConnects){
-				row = GetRow(tr);
-				col = GetCol(tr);
-				if(row > 0 && itemTable[row-1][col] != null && levelState[row][col] == levelState[row-1][col] && !connects.Contains(itemTable[row-1][col])){
-					connects.Add(itemTable[row-1][col]);
+				col = GetColumn(tr);
+				height = GetHeight(tr);
+				if(col > 0 && itemTable[col-1][height] != null && levelState[col][height] == levelState[col-1][height] && !connects.Contains(itemTable[col-1][height])){
+					connects.Add(itemTable[col-1][height]);
 				}
-				if(col > 0 && itemTable[row][col-1] != null && levelState[row][col] == levelState[row][col-1] && !connects.Contains(itemTable[row][col-1])){
-					connects.Add(itemTable[row][col-1]);
+				if(height > 0 && itemTable[col][height-1] != null && levelState[col][height] == levelState[col][height-1] && !connects.Contains(itemTable[col][height-1])){
+					connects.Add(itemTable[col][height-1]);
 				}
-				if(row < lvlW-1 && itemTable[row+1][col] != null && levelState[row][col] == levelState[row+1][col] && !connects.Contains(itemTable[row+1][col])){
-					connects.Add(itemTable[row+1][col]);
+				if(col < lvlW-1 && itemTable[col+1][height] != null && levelState[col][height] == levelState[col+1][height] && !connects.Contains(itemTable[col+1][height])){
+					connects.Add(itemTable[col+1][height]);
 				}
-				if(col < lvlH-1 && itemTable[row][col+1] != null && levelState[row][col] == levelState[row][col+1] && !connects.Contains(itemTable[row][col+1])){
-					connects.Add(itemTable[row][col+1]);
+				if(height < lvlH-1 && itemTable[col][height+1] != null && levelState[col][height] == levelState[col][height+1] && !connects.Contains(itemTable[col][height+1])){
+					connects.Add(itemTable[col][height+1]);
 				}
 			}
 		}
@@ -723,7 +722,7 @@ public class BrickMatch : MonoBehaviour {
 	/// Linear search of the table. It returns -1 when the transform is not on the board, and
 	/// callers index with the result unchecked.
 	/// </summary>
-	public int GetRow(Transform tr){
+	public int GetColumn(Transform tr){
 		for(int i=0; i < lvlW;i++){
 			for(int j=0; j < lvlH; j++){
 				if(itemTable[i][j] == tr){
@@ -733,11 +732,11 @@ public class BrickMatch : MonoBehaviour {
 		}
 		return -1;
 	}
-	public int GetRow(string itemName){
+	public int GetColumn(string itemName){
 		return int.Parse(itemName.Split(new char[] { '_' })[1]);
 	}
 	
-	public int GetCol(Transform tr){
+	public int GetHeight(Transform tr){
 		for(int i=0; i < lvlW;i++){
 			for(int j=0; j < lvlH; j++){
 				if(itemTable[i][j] == tr){
@@ -747,7 +746,7 @@ public class BrickMatch : MonoBehaviour {
 		}
 		return -1;
 	}
-	public int GetCol(string itemName){
+	public int GetHeight(string itemName){
 		return int.Parse(itemName.Split(new char[] { '_' })[2]);
 	}
 	
