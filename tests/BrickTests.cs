@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The game scene "brick": stage, lift and drop, matching, rows, level end (shared/jobs.md 6 to 11, 15).
+// The game scene "brick": stage, lift and drop, matching, rows, level end.
 public class BrickTests : Harness {
 	BrickMatch match;
 	int rows;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The character's inventory and the banner ads (shared/jobs.md 5, 14).
+// The character's inventory and the banner ads.
 public class InventoryAndBannerTests : Harness {
 	static InvGameItem[] Slots(InvEquipment equipment) {
 		return Enum.GetValues<InvBaseItem.Slot>().Select(equipment.GetItem).ToArray();

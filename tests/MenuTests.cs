@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The scenes "Menu" and "EndGame": buttons and MainMenuCode's handlers (shared/jobs.md 1, 2).
+// The scenes "Menu" and "EndGame": buttons and MainMenuCode's handlers.
 public class MenuTests : Harness {
 	[Fact]
 	public void MenuButtonsActByClickAndTouch() {

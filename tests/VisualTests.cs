@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Loading animations, GUIScale and the sparks' effects (shared/jobs.md 3, 4, 13).
+// Loading animations, GUIScale and the sparks' effects.
 public class VisualTests : Harness {
 	static void At(float x, float y, float angle, Transform t) {
 		Assert.Equal(angle, t.rotation.eulerAngles.z);
